@@ -130,7 +130,7 @@ namespace WindowsMicAudio
             _views = new List<NewTek.NDI.WPF.Receiver>();
             // 48 kHz 32-bit float stereo. It is created here, so the wait loop in AddView finds
             // mixerTemp already set.
-            WaveFormat mixerFormat = new WaveFormat(48000, 32, 2);
+            WaveFormat mixerFormat = WaveFormat.CreateIeeeFloatWaveFormat(48000, 2);
             mixerTemp = new MixingSampleProvider(mixerFormat);            
         }
 
@@ -211,11 +211,45 @@ namespace WindowsMicAudio
                 if (views.Count > 0)
                 {
                     var view = views.First();
-                    mixerTemp.RemoveMixerInput(view.mxWaveProvider.ToSampleProvider());
+                    mixerTemp.RemoveMixerInput(view.volumeSampleProvider);
                     this._views.Remove(view);
                     view.Dispose();
                 }
             }
+        }
+        /// <summary>
+        /// The operator's microphone is on this group's line; Mute is its opposite, unless a
+        /// member's talkback is open.
+        /// </summary>
+        public bool mic_play
+        {
+            get { return _micPlay; }
+            set { _micPlay = value; Mute = !(_micPlay || _talkback.Count > 0); }
+        }
+        /// <summary>
+        /// A member's comms source joins this group's line, or leaves it.
+        /// </summary>
+        public void BD_Group(string grpID, string name, bool isavail)
+        {
+            if (isavail)
+                AddView(name, grpID);
+            else
+                RemoveView(name);
+        }
+        public void Mute_Source(string name) => SetCommsVolume(name, 0);
+        public void UnMute_Source(string name) => SetCommsVolume(name, 1);
+        /// <summary>
+        /// Talkback to that member closes or opens; while any is open the microphone is on.
+        /// </summary>
+        public void Mute_BD(string name)
+        {
+            _talkback.Remove(name);
+            mic_play = _micPlay;
+        }
+        public void UnMute_BD(string name)
+        {
+            _talkback.Add(name);
+            mic_play = _micPlay;
         }
         public void TempSetCommsVolume(float volume)
         {
@@ -481,7 +515,7 @@ namespace WindowsMicAudio
             if (data != null)
             {
                 int m_BlockLen = data.Length;
-                ConvertData(data);                
+                WriteToFile(ConvertData(data));                
             }
             CloseFiles();
         }
@@ -581,6 +615,8 @@ namespace WindowsMicAudio
         public NAudio.Wave.WaveFileWriter waveFileWriter = null;        
         private NAudio.Wave.WaveInEvent waveInEvent;
         private bool _sourceEnabled;
+        private bool _micPlay;
+        private HashSet<string> _talkback = new HashSet<string>();
         private List<NewTek.NDI.WPF.Receiver> _views;        
         public byte[] audioOutBuff;
         public int audioOutBuffLength;
