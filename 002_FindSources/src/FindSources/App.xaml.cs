@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Xml.Serialization;
-using TelroVio.Services;
 using Color = System.Windows.Media.Color;
 
 namespace FindSources

@@ -22,7 +22,6 @@ using System.ComponentModel.Design;
 using static System.Net.Mime.MediaTypeNames;
 using System.Drawing;
 using System.Security.Permissions;
-using TelroVio.Services;
 using System.Windows.Controls.Primitives;
 
 namespace FindSources
@@ -76,7 +75,6 @@ namespace FindSources
         }
 
         private delegate void SelectMainSourceDelegate(string sourceName);
-        private delegate void SetTallyBorder_delegate(ReceiveViewBorder previewBorder);
         private delegate void SourceDelegate(string sourceName);
         private delegate void UpdateMainSourceDelegate(string sourceName);
 

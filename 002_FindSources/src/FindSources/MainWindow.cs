@@ -364,6 +364,8 @@ namespace FindSources
         private void chkItem_Checked(object sender, RoutedEventArgs e)
         {
             string strUpdate;
+            // The binding that shows a member also raises this, before the box is loaded.
+            if (!((CheckBox)sender).IsLoaded) return;
 
             CheckBox ctrl = (CheckBox)sender;
             try
@@ -606,6 +608,8 @@ namespace FindSources
         private void ChkItem_Unchecked(object sender, RoutedEventArgs e)
         {
             string strUpdate;
+            // The binding that shows a member also raises this, before the box is loaded.
+            if (!((CheckBox)sender).IsLoaded) return;
 
             CheckBox ctrl = (CheckBox)sender;
             try
