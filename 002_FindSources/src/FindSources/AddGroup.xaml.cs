@@ -9,11 +9,17 @@ namespace FindSources
     public partial class AddGroup : Window
     {
         MainWindow m_mainWindow;
+        Action<string> m_handOn;
 
-        public AddGroup(MainWindow mainWindow)
+        public AddGroup(MainWindow mainWindow) : this(mainWindow, mainWindow.SelectMainSourceFromAnyThread)
+        {
+        }
+
+        protected AddGroup(MainWindow mainWindow, Action<string> handOn)
         {
             InitializeComponent();
             m_mainWindow = mainWindow;
+            m_handOn = handOn;
             Owner = m_mainWindow;
         }
 
@@ -21,7 +27,7 @@ namespace FindSources
         {
             if (!String.IsNullOrEmpty(GroupName.Text))
             {
-                m_mainWindow.SelectMainSourceFromAnyThread(GroupName.Text);
+                m_handOn(GroupName.Text);
                 Close();
             }
             else

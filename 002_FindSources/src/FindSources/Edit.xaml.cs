@@ -1,40 +1,14 @@
-using System;
-using System.Windows;
-
 namespace FindSources
 {
     /// <summary>
-    /// Asks for a new name for the selected group and hands it to the main window.
+    /// AddGroup's window, asking for a new name for the selected group and handing it to the main
+    /// window.
     /// </summary>
-    public partial class Edit : Window
+    public class Edit : AddGroup
     {
-        MainWindow m_mainWindow;
-
-        public Edit(MainWindow mainWindow)
+        public Edit(MainWindow mainWindow) : base(mainWindow, mainWindow.UpdateGroupNameFromAnyThread)
         {
-            InitializeComponent();
-            m_mainWindow = mainWindow;
-            Owner = m_mainWindow;
-        }
-
-        private void Ok(object sender, RoutedEventArgs e)
-        {
-            if (!String.IsNullOrEmpty(GroupName.Text))
-            {
-                m_mainWindow.UpdateGroupNameFromAnyThread(GroupName.Text);
-                Close();
-            }
-            else
-            {
-                Messages messages = new Messages();
-                messages.Message.Content = "Group Name Cannot be Blank!";
-                messages.ShowDialog();
-            }
-        }
-
-        private void Close(object sender, RoutedEventArgs e)
-        {
-            Close();
+            Title = "Rename Group";
         }
     }
 }
