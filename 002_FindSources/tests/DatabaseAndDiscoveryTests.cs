@@ -77,8 +77,10 @@ namespace TelroVio.Tests
             Assert.Null(db.Video_Src("CAM9 (comms)"));
         }
 
-        [Fact]
-        public void DiscoveryStoresCommsAndPublicSourcesAndLinksThem()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)] // the camera found first, or stored by an earlier start
+        public void DiscoveryStoresCommsAndPublicSourcesAndLinksThem(bool publicFirst)
         {
             File.WriteAllLines("sources.txt", new[]
             {
@@ -91,9 +93,15 @@ namespace TelroVio.Tests
             var publicSources = new Find_Public_Sources();
             try
             {
+                if (publicFirst)
+                {
+                    publicSources.GetPublicSourceList();
+                    WaitFor(() => db.checkIfTableContainsData("Sources").Count == 1);
+                }
                 comms.GetSourceList();
                 WaitFor(() => db.checkIfSourceTableContainsData("PublicSources").Count == 2 && comms.FindInstance.Sources.Count == 2);
-                publicSources.GetPublicSourceList();
+                if (!publicFirst)
+                    publicSources.GetPublicSourceList();
                 WaitFor(() => db.checkIfSourceTableContainsData("PublicSources").Any(s => s.VideoEN == "True"));
                 Thread.Sleep(300);
 
@@ -104,6 +112,7 @@ namespace TelroVio.Tests
                 Assert.All(rows, s => Assert.Equal("False", s.GrpID_0));
                 Assert.Equal(new[] { "CAM1 (video)", "null" }, rows.Select(s => s.VideoSN));
                 Assert.Equal("127.0.0.21", rows[0].VideoIP);
+                Assert.Equal("True", rows[0].VideoEN);
 
                 var stored = Assert.Single(db.checkIfTableContainsData("Sources"));
                 Assert.Equal("CAM1 (video)", stored.Name);

@@ -129,9 +129,8 @@ namespace FindSources
                 string ip = _findInstance.Sources[i].IpAddress;
                 string name = _findInstance.Sources[i].Name;
                 string sourceName = _findInstance.Sources[i].SourceName;
-                // With no stored rows the loop below does nothing, so the source is inserted here
-                // as a comms-only row with empty video columns.
-                if (Pubsources.Count == 0)
+                // Every source is inserted here as a comms-only row with empty video columns; the
+                // unique CommsSN refuses it once stored, and a matching stored row below links it.
                 {
                     // The || concatenates in SQL, so CommsRN is the name followed by _return, for
                     // example Desk becomes Desk_return. The six group flags start as False.
