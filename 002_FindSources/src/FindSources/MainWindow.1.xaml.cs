@@ -179,7 +179,8 @@ namespace FindSources
 
         private void DeActivate_Click(object sender, RoutedEventArgs e)
         {
-            new DeActivate(softworkz.DNA.DNA_Param("ACTIVATION_CODE")).Show();
+            DeActivate deactivate = new DeActivate(softworkz.DNA.DNA_Param("ACTIVATION_CODE"));
+            deactivate.Show();
         }
 
         private void MainViewerVolumeImage_MouseDown(object sender, MouseButtonEventArgs e)

@@ -31,11 +31,13 @@ namespace FindSources
                 // Result 8 opens the validation window and 9 the reactivation window.
                 if (result == 8)
                 {
-                    new Validate_Activation(ActivationCode.Text, m_mainWindow, this, null).Show();
+                    Validate_Activation valForm = new Validate_Activation(ActivationCode.Text, m_mainWindow, this, null);
+                    valForm.Show();
                 }
                 if (result == 9)
                 {
-                    new ReActivate(ActivationCode.Text, m_mainWindow, this, null).Show();
+                    ReActivate ract = new ReActivate(ActivationCode.Text, m_mainWindow, this, null);
+                    ract.Show();
                 }
             }
             else

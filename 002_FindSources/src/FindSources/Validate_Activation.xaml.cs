@@ -26,19 +26,21 @@ namespace FindSources
 
         private void Validate(object sender, RoutedEventArgs e)
         {
-            Messages msg = new Messages();
             if (string.IsNullOrEmpty(Email.Text) || string.IsNullOrEmpty(Password.Text))
             {
+                Messages msg = new Messages();
                 msg.Message.Content = "E-mail and password cannot be blank";
                 msg.ShowDialog();
             }
             else if (!Regex.IsMatch(Email.Text, HWorld.regex_email_string) || !Regex.IsMatch(Password.Text, HWorld.regex_password_string))
             {
+                Messages msg = new Messages();
                 msg.Message.Content = "Invalid e-mail or password";
                 msg.ShowDialog();
             }
             else if (softworkz.DNA.DNA_Validate(HWorld.ProductKey, Activation_Code, Email.Text, Password.Text) != 0)
             {
+                Messages msg = new Messages();
                 msg.Message.Content = "Activation refused";
                 msg.ShowDialog();
             }
