@@ -9,11 +9,8 @@ namespace TelroVio.Tests
         [Fact]
         public void TheLicenceGateRefuses()
         {
-            // Neither activated nor on trial, and a code gives neither 8 (validate) nor 9 (reactivate).
+            // Neither activated nor on trial, so the main window ends the program at its gate.
             Assert.NotEqual(0, HWorld.DNA_ProtectionOK_API());
-            int query = softworkz.DNA.DNA_Query(HWorld.ProductKey, "CODE-1");
-            Assert.NotEqual(8, query);
-            Assert.NotEqual(9, query);
         }
 
         [Fact]

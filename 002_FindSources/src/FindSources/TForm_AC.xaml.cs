@@ -7,8 +7,8 @@ namespace FindSources
 {
     /// <summary>
     /// The activation-code dialog shown at start while the product is neither activated nor on
-    /// trial. ResponseText carries the code back; Validate_Activation and ReActivate close it once
-    /// they have activated the product.
+    /// trial. ResponseText holds the code last entered; Validate_Activation and ReActivate close it
+    /// once they have activated the product.
     /// </summary>
     public partial class TForm_AC : Window
     {
