@@ -153,9 +153,9 @@ namespace WindowsMicAudio
             int deviceNumber = 0;
             this.waveInEvent = new NAudio.Wave.WaveInEvent();
             this.waveInEvent.DeviceNumber = deviceNumber;
-            // 48 kHz, 24-bit capture, with the channel count taken from device 0. The send path
-            // assumes two channels, 3 bytes each.
-            this.waveInEvent.WaveFormat = new NAudio.Wave.WaveFormat(48000, 24, WaveIn.GetCapabilities(deviceNumber).Channels);
+            // 48 kHz, 24-bit stereo capture, whatever device 0's channel count: the send path
+            // reads two channels, 3 bytes each.
+            this.waveInEvent.WaveFormat = new NAudio.Wave.WaveFormat(48000, 24, 2);
             this.waveInEvent.NumberOfBuffers = 10;
             this.waveInEvent.DataAvailable += MicStream_DataAvailable;
             this.waveInEvent.RecordingStopped += AudioSourceStream_Stopped;
@@ -574,7 +574,8 @@ namespace WindowsMicAudio
 
         
         /// <summary>
-        /// Static streams are set to null so that a later InitFiles reopens them.
+        /// Static streams are set to null so that a later InitFiles reopens them. The received
+        /// sources and the sender are released too.
         /// </summary>
         public void Dispose()
         {
@@ -608,6 +609,23 @@ namespace WindowsMicAudio
             {
                 binFile.Dispose();
                 binFile = null;
+            }
+            if (senderFloatBinaryWriter2 != null)
+            {
+                senderFloatBinaryWriter2.Dispose();
+                senderFloatBinaryWriter2 = null;
+            }
+            if (senderFloatFileStream2 != null)
+            {
+                senderFloatFileStream2.Dispose();
+                senderFloatFileStream2 = null;
+            }
+            foreach (var view in this._views)
+                view.Dispose();
+            if (this._sendInstance != null)
+            {
+                this._sendInstance.Dispose();
+                this._sendInstance = null;
             }
         }
 

@@ -96,6 +96,23 @@ namespace WindowsMicAudio.Tests
         }
 
         [Fact]
+        public void MonoMicrophoneIsSentOnBothChannels()
+        {
+            File.WriteAllBytes("mono.raw", File.ReadAllBytes("mic.raw").Take(Samples / 2 * 3).ToArray());
+            Environment.SetEnvironmentVariable("MIC_INPUT", Path.GetFullPath("mono.raw"));
+            Environment.SetEnvironmentVariable("MIC_CHANNELS", "1");
+            try
+            {
+                Assert.Equal(Mic.Take(Samples / 2).SelectMany(v => new[] { v, v }), Capture(line => line.mic_play = true));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MIC_INPUT", Path.GetFullPath("mic.raw"));
+                Environment.SetEnvironmentVariable("MIC_CHANNELS", null);
+            }
+        }
+
+        [Fact]
         public void UsingWaveFileConvertsTheRecordedFile()
         {
             // One whole block of 4800 stereo frames and a shorter remainder, which is skipped.

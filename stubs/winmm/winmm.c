@@ -1,8 +1,10 @@
 /* Stand-in for winmm.dll's wave input, the microphone device, for NAudio under Mono on Linux.
-   One input device with two channels. Open, prepare, add buffer, start, stop, unprepare and close
-   succeed; on waveInReset every queued buffer comes back done and recorded, filled from the raw
-   file that the MIC_INPUT environment variable names (48 kHz, 24-bit little-endian stereo), and
-   silent without it. Built by 004_WindowsMicAudio's project; mapped by NAudio.dll.config. */
+   One input device with the channels that MIC_CHANNELS gives (else two). Open, prepare, add buffer,
+   start, stop, unprepare and close succeed; on waveInReset every queued buffer comes back done and
+   recorded, filled from the raw file that the MIC_INPUT environment variable names (48 kHz, 24-bit
+   little-endian, the device's channels) in the channels it was opened with, as the system's audio
+   engine hands a mono microphone to a stereo caller; silent without it. Built by
+   004_WindowsMicAudio's project; mapped by NAudio.dll.config. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -28,11 +30,18 @@ typedef struct {
 
 typedef struct {
     FILE *input;
+    int channels;
     wave_header *queue[QUEUE_SIZE];
     int queued;
 } device;
 
 int waveInGetNumDevs(void) { return 1; }
+
+static int device_channels(void)
+{
+    const char *channels = getenv("MIC_CHANNELS");
+    return channels && atoi(channels) > 0 ? atoi(channels) : 2;
+}
 
 /* WAVEINCAPS: manufacturer, product, driver version, a 32-character name, formats, channels.
    Mono on Linux marshals its name as 8-bit characters, whatever size it passes. */
@@ -40,7 +49,7 @@ int waveInGetDevCaps(intptr_t id, char *caps, int size)
 {
     memset(caps, 0, size);
     strcpy(caps + 8, "Stand-in microphone");
-    *(int16_t *)(caps + 8 + 32 + 4) = 2;
+    *(int16_t *)(caps + 8 + 32 + 4) = device_channels();
     return 0;
 }
 
@@ -51,6 +60,8 @@ int waveInOpen(device **handle, intptr_t id, void *format, intptr_t callback, in
     if (!dev)
         return MMSYSERR_NOMEM;
     dev->input = path && *path ? fopen(path, "rb") : NULL;
+    /* WAVEFORMATEX: the format tag, then the channel count. */
+    dev->channels = ((int16_t *)format)[1];
     *handle = dev;
     return 0;
 }
@@ -88,7 +99,17 @@ int waveInReset(device *dev)
         return MMSYSERR_INVALHANDLE;
     for (i = 0; i < dev->queued; i++) {
         wave_header *header = dev->queue[i];
-        size_t read = dev->input ? fread(header->data, 1, header->length, dev->input) : 0;
+        int inputs = device_channels(), c;
+        char frame[3 * 16];
+        size_t read = 0;
+        /* Each frame of the device's channels fills the opened channels; a missing one repeats
+           the device's last. */
+        while (dev->input && inputs <= 16 && read + 3 * dev->channels <= header->length
+               && fread(frame, 3 * inputs, 1, dev->input) == 1) {
+            for (c = 0; c < dev->channels; c++)
+                memcpy(header->data + read + 3 * c, frame + 3 * (c < inputs ? c : inputs - 1), 3);
+            read += 3 * dev->channels;
+        }
         memset(header->data + read, 0, header->length - read);
         header->recorded = header->length;
         header->flags = (header->flags & ~WHDR_INQUEUE) | WHDR_DONE;
