@@ -56,6 +56,8 @@ namespace TelroVio.Tests
             db.executeQuery("INSERT INTO Comms_Group(GrpID_0, GrpID_1, GrpID_2, GrpID_3, GrpID_4, GrpID_5) values('null', 'null', 'null', 'null', 'null', 'null')");
             db.fillTable("Update Comms_Group set GrpID_1 = 'O''Neil'");
             db.fillTable("Update Comms_Group set GrpID_0 = 'null'");
+            // The same row once more is refused, and the caller is told.
+            Assert.ThrowsAny<SQLiteException>(() => db.executeQuery("INSERT INTO Comms_Group(GrpID_0, GrpID_1, GrpID_2, GrpID_3, GrpID_4, GrpID_5) values('null', 'O''Neil', 'null', 'null', 'null', 'null')"));
 
             var group = Assert.Single(db.checkIfTableConatinsName("Comms_Group"));
             Assert.Equal("null", group.GrpID_0);
@@ -123,6 +125,20 @@ namespace TelroVio.Tests
                 publicSources.DisposeFinder();
                 Environment.SetEnvironmentVariable("NDI_SOURCES", null);
             }
+        }
+
+        [Fact]
+        public void AVideoOnlyRowTakesTheCommsNameOfItsOwnVideoSource()
+        {
+            var comms = new Find_Sources();
+            comms.GetSourceList();
+            comms.DisposeFinder();
+            comms.srcInsert(null, "127.0.0.22", "CAM2 (video)", null);
+
+            comms.Update("CAM1 (video)", "CAM1 (comms)");
+            Assert.Equal("null", Assert.Single(db.checkIfSourceTableContainsData("PublicSources")).CommsSN);
+            comms.Update("CAM2 (video)", "CAM2 (comms)");
+            Assert.Equal("CAM2 (comms)", Assert.Single(db.checkIfSourceTableContainsData("PublicSources")).CommsSN);
         }
 
         [Fact]

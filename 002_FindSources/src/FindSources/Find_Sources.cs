@@ -130,7 +130,9 @@ namespace FindSources
                 string name = _findInstance.Sources[i].Name;
                 string sourceName = _findInstance.Sources[i].SourceName;
                 // Every source is inserted here as a comms-only row with empty video columns; the
-                // unique CommsSN refuses it once stored, and a matching stored row below links it.
+                // unique CommsSN refuses it once stored (the refusal is ignored), and a matching
+                // stored row below links it.
+                try
                 {
                     // The || concatenates in SQL, so CommsRN is the name followed by _return, for
                     // example Desk becomes Desk_return. The six group flags start as False.
@@ -151,6 +153,9 @@ namespace FindSources
                                         "'" + Quote(name) + "'" + "||" + "'_return'" + "," +
                                         "'" + true + "'" + ")";
                         db.fillTable(sqlInsert);
+                }
+                catch
+                {
                 }
                 int j = 0;
                 while (j < Pubsources.Count)
@@ -199,8 +204,8 @@ namespace FindSources
 
 
         /// <summary>
-        /// Only rows whose CommsSN holds the text 'null', which srcInsert writes for video-only
-        /// rows, get the comms name; meldeFenSource is not used.
+        /// The video-only row of meldeFenSource (its CommsSN holds the text 'null', which srcInsert
+        /// writes for such rows) gets the comms name.
         /// </summary>
         public void Update(String meldeFenSource,String meldeFenCommsSource)
         {
@@ -208,7 +213,7 @@ namespace FindSources
                                     "'" + Quote(meldeFenCommsSource) + "'" +
                                     " where CommsSN = (" +
                                     "'null'" +
-                                    ")";
+                                    ") and VideoSN = '" + Quote(meldeFenSource) + "'";
             db.fillTable(sqlInsert);
             }
 
@@ -343,8 +348,7 @@ namespace FindSources
             }
             else
             {
-                // A name that is neither kind leaves pair null, and that null is still added to
-                // the list.
+                // A name that is neither kind leaves pair null, and nothing is added to the list.
                 if (Helper.IsMeldeFenComms(ndiSourceName))
                 {
                     pair = new MeldeFenCommPair
@@ -361,7 +365,8 @@ namespace FindSources
                     };
                 }
 
-                _meldeFenCommPairs.Add(pair);
+                if (pair != null)
+                    _meldeFenCommPairs.Add(pair);
             }
 
             return pair;

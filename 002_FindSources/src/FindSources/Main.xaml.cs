@@ -877,7 +877,7 @@ namespace FindSources
                     // not rebuild those panels afterwards.
                     GroupOneStackClear("GrpID_0");
                     GroupTwoStackClear("GrpID_0");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
                 else if (Del_Grp.Contains("GrpID_1"))
                 {
@@ -892,7 +892,7 @@ namespace FindSources
                     lst.Items.Clear();
                     GroupOneStackClear("GrpID_1");
                     GroupTwoStackClear("GrpID_1");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
                 else if (Del_Grp.Contains("GrpID_2"))
                 {
@@ -907,7 +907,7 @@ namespace FindSources
                     lst.Items.Clear();
                     GroupOneStackClear("GrpID_2");
                     GroupTwoStackClear("GrpID_2");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
                 else if (Del_Grp.Contains("GrpID_3"))
                 {
@@ -922,7 +922,7 @@ namespace FindSources
                     lst.Items.Clear();
                     GroupOneStackClear("GrpID_3");
                     GroupTwoStackClear("GrpID_3");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
                 else if (Del_Grp.Contains("GrpID_4"))
                 {
@@ -937,7 +937,7 @@ namespace FindSources
                     lst.Items.Clear();
                     GroupOneStackClear("GrpID_4");
                     GroupTwoStackClear("GrpID_4");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
                 else if (Del_Grp.Contains("GrpID_5"))
                 {
@@ -952,7 +952,7 @@ namespace FindSources
                     lst.Items.Clear();
                     GroupOneStackClear("GrpID_5");
                     GroupTwoStackClear("GrpID_5");
-                    DisplaySourcesAfterDelete(grps);
+                    DisplaySourcesAfterDelete(db.checkIfSourceTableContainsData("PublicSources"));
                 }
             }
             catch

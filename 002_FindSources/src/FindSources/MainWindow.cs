@@ -627,9 +627,8 @@ namespace FindSources
                     // depending on which groups they follow.
                     foreach (var del in grp_One)
                     {
-                        // Matching is by substring of the entry's Source against the checkbox
-                        // text.
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        // The entry's Source is matched whole against the checkbox text.
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             // The panel is taken off the screen before its two receivers are
                             // disposed, so the UI no longer shows a panel whose receivers are
@@ -642,7 +641,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -659,7 +658,7 @@ namespace FindSources
 
                     foreach (var del in grp_One)
                     {                        
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {                            
                             GroupOneStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -669,7 +668,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -686,7 +685,7 @@ namespace FindSources
 
                     foreach (var del in grp_One)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -696,7 +695,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -713,7 +712,7 @@ namespace FindSources
 
                     foreach (var del in grp_One)
                     {                        
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {                            
                             GroupOneStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -723,7 +722,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -740,7 +739,7 @@ namespace FindSources
 
                     foreach (var del in grp_One)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupOneStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -750,7 +749,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -767,7 +766,7 @@ namespace FindSources
 
                     foreach (var del in grp_One)
                     {                        
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {                           
                             GroupOneStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();
@@ -777,7 +776,7 @@ namespace FindSources
 
                     foreach (var del in grp_Two)
                     {
-                        if (del.Source.Contains(ctrl.Content.ToString()))
+                        if (del.Source.Equals(ctrl.Content.ToString()))
                         {
                             GroupTwoStackPanel.Children.Remove(del.StackPanel);
                             del.RecComms.Dispose();

@@ -94,13 +94,12 @@ namespace FindSources
         {
             using (var dbCommand = new SQLiteCommand(dbConnection))
             {
-                // The command is started with the async method and the transaction is committed
-                // without waiting for it, so execution errors and completion are not observed
-                // here.
+                // A statement that fails throws to the caller, and the transaction is rolled back
+                // instead of committed.
                 using (var transaction = dbConnection.BeginTransaction())
                 {
                     dbCommand.CommandText = sqlCommand;
-                    dbCommand.ExecuteNonQueryAsync();
+                    dbCommand.ExecuteNonQuery();
                     transaction.Commit();
                 }
             }
