@@ -17,7 +17,7 @@ using System.Linq;
 namespace FindSources
 {
     /// <summary>
-    ///   This class implements the main/primary user interface for the sample program.
+    /// The tiles of the group that side two follows, and the tally colours of their borders.
     /// </summary>
     public partial class MainWindow : Window
     {
