@@ -14,7 +14,7 @@ namespace FindSources
 
         /// <summary>
         /// Reads packed 24-bit little-endian samples and writes them planar: the first sample of
-        /// each frame goes to array[num] and the second to array[num + numAudioFrames]. A frame is
+        /// each frame goes to floatData[frame] and the second to floatData[frame + numAudioFrames]. A frame is
         /// 6 bytes here, so 1024 frames of 6144 bytes give 1024 first-channel values followed by
         /// 1024 second-channel values.
         /// </summary>
@@ -22,40 +22,39 @@ namespace FindSources
         {
             // One float per 3-byte sample, sized from the whole buffer rather than from
             // numAudioFrames.
-            float[] array = new float[data.Length / 3];
+            float[] floatData = new float[data.Length / 3];
             try
             {
-                byte[] array2 = data;
-                int num = 0;
+                int frame = 0;
 
                 // Each pass reads two samples, so the step m_numBytesPerAudioFrame / NumChannels
                 // must be 3 for the pointer to stay on sample boundaries.
                 for (int i = 0; i < numAudioFrames * m_numBytesPerAudioFrame;)
                 {
-                    fixed (byte* ptrByte = &array2[i])
+                    fixed (byte* ptrByte = &data[i])
                     {
-                        int leS = AudioSupport.getLeS24(ptrByte);
+                        int valueInt = AudioSupport.getLeS24(ptrByte);
                         // Volume only gates the signal: any non-zero m_volume multiplies by 1 and
                         // zero multiplies by 0, so levels between are not scaled.
-                        array[num] = (float)leS / AudioSupport.divisor * (float)((m_volume != 0) ? 1 : 0);
+                        floatData[frame] = valueInt / AudioSupport.divisor * ((m_volume != 0) ? 1 : 0);
                         i += m_numBytesPerAudioFrame / NumChannels;
                     }
 
 
-                    fixed (byte* ptrByte2 = &array2[i])
+                    fixed (byte* ptrByte2 = &data[i])
                     {
-                        int leS2 = AudioSupport.getLeS24(ptrByte2);
+                        int valueInt = AudioSupport.getLeS24(ptrByte2);
 
-                        array[num + numAudioFrames] = (float)leS2 / AudioSupport.divisor * (float)((m_volume != 0) ? 1 : 0);
+                        floatData[frame + numAudioFrames] = valueInt / AudioSupport.divisor * ((m_volume != 0) ? 1 : 0);
                         i += m_numBytesPerAudioFrame / NumChannels;
 
-                        num++;
+                        frame++;
                     }
                 }
 
                 // Any exception, including an index past the end of data, makes the caller receive
                 // null instead of a partial array.
-                return array;
+                return floatData;
             }
             catch (Exception ex)
             {
@@ -75,25 +74,24 @@ namespace FindSources
             {
                 array[i] = ptrByte[i];
             }
-            int num = (int)array[2];
-            num <<= 8;
-            num |= (int)array[1];
-            num <<= 8;
-            num |= (int)array[0];
+            int iValue = array[2];
+            iValue <<= 8;
+            iValue |= array[1];
+            iValue <<= 8;
+            iValue |= array[0];
 
-            int num2 = 1;
-            ulong num3 = ulong.Parse(num.ToString());
+            ulong Value = ulong.Parse(iValue.ToString());
             // Bit 23 is the sign bit of a 24-bit two's-complement value.
-            int num4 = num & (num2 << 23);
-            int num5 = 8388608;
-            if (Convert.ToBoolean(num4))
+            int result = iValue & (1 << 23);
+            int Base = 8388608;
+            if (Convert.ToBoolean(result))
             {
                 // This mask clears only bit 23; subtracting 2^23 afterwards yields the negative
                 // value, e.g. 0xFFFFFF becomes 0x7FFFFF - 0x800000 = -1.
-                num3 &= 18446744073701163007uL;
-                num = Convert.ToInt32(num3) - num5;
+                Value &= 18446744073701163007uL;
+                iValue = Convert.ToInt32(Value) - Base;
             }
-            return num;
+            return iValue;
         }
         /// <summary>
         /// Same conversion as getLeS24, building the value with powers of two instead of shifts.
@@ -105,17 +103,16 @@ namespace FindSources
             {
                 array[i] = ptrByte[i];
             }
-            int num = Convert.ToInt32(array[0] + (double)array[1] * Math.Pow(2.0, 8.0) + (double)array[2] * Math.Pow(2.0, 16.0));
-            int num2 = 1;
-            ulong num3 = ulong.Parse(num.ToString());
-            int num4 = num & (num2 << 23);
-            int num5 = 8388608;
-            if (Convert.ToBoolean(num4))
+            int iValue = Convert.ToInt32(array[0] + array[1] * Math.Pow(2.0, 8.0) + array[2] * Math.Pow(2.0, 16.0));
+            ulong Value = ulong.Parse(iValue.ToString());
+            int result = iValue & (1 << 23);
+            int Base = 8388608;
+            if (Convert.ToBoolean(result))
             {
-                num3 &= 18446744073701163007uL;
-                num = Convert.ToInt32(num3) - num5;
+                Value &= 18446744073701163007uL;
+                iValue = Convert.ToInt32(Value) - Base;
             }
-            return num;
+            return iValue;
         }
 
         /// <summary>
@@ -124,8 +121,8 @@ namespace FindSources
         /// </summary>
         public static void sumViewsMixer(float[] destBuffer, int destSize, float[] sourceBuffer, int sourceSize)
         {
-            int num = (sourceSize <= destSize) ? sourceSize : destSize;
-            for (int i = 0; i < num; i++)
+            int count = (sourceSize <= destSize) ? sourceSize : destSize;
+            for (int i = 0; i < count; i++)
             {
                 destBuffer[i] += sourceBuffer[i];
             }
@@ -153,13 +150,13 @@ namespace FindSources
 
         public static float[] ByteToFloat(byte[] bBuff, int bBuffSize)
         {
-            float[] array = new float[bBuffSize / 4];
+            float[] fBuff = new float[bBuffSize / 4];
             for (int i = 0; i < bBuffSize / 4; i++)
             {
-                int num = i * 4;
-                array[i] = AudioSupport.bytesToFloat(bBuff[num], bBuff[num + 1], bBuff[num + 2], bBuff[num + 3]);
+                int x = i * 4;
+                fBuff[i] = AudioSupport.bytesToFloat(bBuff[x], bBuff[x + 1], bBuff[x + 2], bBuff[x + 3]);
             }
-            return array;
+            return fBuff;
         }
 
         /// <summary>
