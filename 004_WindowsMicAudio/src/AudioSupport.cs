@@ -76,7 +76,6 @@ namespace WindowsMicAudio
             float[] floatData = new float[data.Length / 3];
             try
             {
-                var array = data;
                 int ii = 0;
                 int i = 0;
                 // Each pass reads two samples, left then right, so the loop assumes an even sample
@@ -84,18 +83,18 @@ namespace WindowsMicAudio
                 // 3 for 24-bit stereo.
                 while (i < numAudioFrames * m_numBytesPerAudioFrame)
                 {
-                    fixed (byte* ptrByte = &array[i])
+                    fixed (byte* ptrByte = &data[i])
                     {
                         int valueInt = getLeS24(ptrByte);
                         // Volume only gates the sample: 0 gives silence and any other value gives
                         // unity gain, so 50 and 200 sound the same.
-                        floatData[ii++] = ((float)valueInt / divisor) * (m_volume == 0 ? 0 : 1);
+                        floatData[ii++] = (valueInt / divisor) * (m_volume == 0 ? 0 : 1);
                         i += m_numBytesPerAudioFrame / NumChannels;
                     }
-                    fixed (byte* ptrByte = &array[i])
+                    fixed (byte* ptrByte = &data[i])
                     {
                         int valueInt = getLeS24(ptrByte);
-                        floatData[ii++] = ((float)valueInt / divisor) * (m_volume == 0 ? 0 : 1);
+                        floatData[ii++] = (valueInt / divisor) * (m_volume == 0 ? 0 : 1);
                         i += m_numBytesPerAudioFrame / NumChannels;
                     }
                 }

@@ -303,7 +303,7 @@ namespace WindowsMicAudio
                     {
                         bwp.AddSamples(e.Buffer, 0, e.BytesRecorded);
                         byte[] micbuffer = new byte[e.BytesRecorded];
-                        byte[] micBufferBBB = new byte[e.BytesRecorded];
+                        byte[] providerBuffer = new byte[e.BytesRecorded];
                         bwp.Read(micbuffer, 0, e.BytesRecorded);
                         int totalLen = micbuffer.Length; // length of chunk to convert => data block size
                         int channels = 2; // stereo
@@ -318,7 +318,7 @@ namespace WindowsMicAudio
                             Buffer.BlockCopy(micbuffer, pos, data, 0, bytesForSampleFrame);
                             bool mute = IsMute;
                             int volume = mute ? 0 : Volume;
-                            float[] bee = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)volume);
+                            float[] floatData = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)volume);
                                                                         
                             List<NewTek.NDI.WPF.Receiver> vList = _views.ToList();
                             if (vList != null && vList.Count > 0)
@@ -353,16 +353,16 @@ namespace WindowsMicAudio
                             using (AudioFrameInterLeave32 frame = new AudioFrameInterLeave32(_numOfFramesPerSample, 48000, channels))
                             {                                
                                 int bytesPerSample = frame.NumSamples * 4;
-                                int sizeNewBuffer = bee.Length / frame.NumSamples / frame.NumChannels;                                
+                                int sizeNewBuffer = floatData.Length / frame.NumSamples / frame.NumChannels;                                
                               
                                 int offsetbyChann = 0;
                                 if (frame.AudioBuffer != System.IntPtr.Zero)
                                 {
                                     for (int j = 0; j < frame.NumChannels; j++)
                                     {
-                                        AudioSupport.sumViewToMic(bee, j * frame.NumSamples, viewsRawBuffer, j * frame.NumSamples, frame.NumSamples);                                        
+                                        AudioSupport.sumViewToMic(floatData, j * frame.NumSamples, viewsRawBuffer, j * frame.NumSamples, frame.NumSamples);                                        
                                         IntPtr newIntPtr = new IntPtr(frame.AudioBuffer.ToInt64() + j * (bytesPerSample));
-                                        System.Runtime.InteropServices.Marshal.Copy(bee, offsetbyChann, newIntPtr, frame.NumSamples);
+                                        System.Runtime.InteropServices.Marshal.Copy(floatData, offsetbyChann, newIntPtr, frame.NumSamples);
                                         frame.TimeCode = DateTime.Now.Ticks;
                                         offsetbyChann = offsetbyChann + frame.NumSamples;
                                     }
@@ -373,9 +373,9 @@ namespace WindowsMicAudio
                         }
                         if (!IsStop)
                         {
-                            waveInProvider.Read(micBufferBBB, 0, e.BytesRecorded);
+                            waveInProvider.Read(providerBuffer, 0, e.BytesRecorded);
                         }
-                        var len = _sendInstance.Tally;
+                        var tally = _sendInstance.Tally;
                     }                    
                 }
                 else if(mixerByPass)
@@ -390,7 +390,7 @@ namespace WindowsMicAudio
                         // reads fall behind.
                         bwp.AddSamples(e.Buffer, 0, e.BytesRecorded);
                         byte[] micbuffer = new byte[e.BytesRecorded];
-                        byte[] micBufferBBB = new byte[e.BytesRecorded];
+                        byte[] providerBuffer = new byte[e.BytesRecorded];
                         bwp.Read(micbuffer, 0, e.BytesRecorded);
                         // One float per 3 recorded bytes, matching the count of 24-bit mic
                         // samples, so the mix covers the same number of samples as the mic chunk.
@@ -418,7 +418,7 @@ namespace WindowsMicAudio
                                 
                                 bool mute = IsMute;
                                 int volume = mute ? 0 : Volume;
-                                float[] bee = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)volume);
+                                float[] floatData = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)volume);
 
 
                                 using (AudioFrameInterLeave32 frame = new AudioFrameInterLeave32(_numOfFramesPerSample, 48000, 2))
@@ -434,13 +434,13 @@ namespace WindowsMicAudio
                                                 // floatPos advances on every channel pass, so the
                                                 // mixer floats are used in order across the blocks
                                                 // of this callback.
-                                                AudioSupport.sumViewToMic(bee, j * frame.NumSamples, readBuffer, floatPos, frame.NumSamples);
+                                                AudioSupport.sumViewToMic(floatData, j * frame.NumSamples, readBuffer, floatPos, frame.NumSamples);
                                             }                                                                                        
                                             // Each channel takes its own region of NumSamples
                                             // floats (NumSamples × 4 bytes) in the frame buffer.
                                             // Channel j starts j regions in.
                                             IntPtr newIntPtr = new IntPtr(frame.AudioBuffer.ToInt64() + j * bytesPerSample);
-                                            System.Runtime.InteropServices.Marshal.Copy(bee, offsetbyChann, newIntPtr, frame.NumSamples);
+                                            System.Runtime.InteropServices.Marshal.Copy(floatData, offsetbyChann, newIntPtr, frame.NumSamples);
                                             frame.TimeCode = DateTime.Now.Ticks;
                                             offsetbyChann = offsetbyChann + frame.NumSamples;
                                             floatPos += frame.NumSamples;
@@ -451,8 +451,8 @@ namespace WindowsMicAudio
                                 
                                 micPos += bytesForSampleFrame;
                             }
-                            waveInProvider.Read(micBufferBBB, 0, e.BytesRecorded);
-                            var len = _sendInstance.Tally;
+                            waveInProvider.Read(providerBuffer, 0, e.BytesRecorded);
+                            var tally = _sendInstance.Tally;
                         }
                     }
                 }
@@ -494,7 +494,7 @@ namespace WindowsMicAudio
         {
             if (e.Exception != null)
             {
-                string erro = e.Exception.Message;
+                string message = e.Exception.Message;
             }
             if (this.waveFileWriter != null)
             {
@@ -521,7 +521,7 @@ namespace WindowsMicAudio
         }
         private byte[] DataFromFile(string filename)
         {
-            byte[] numArray;
+            byte[] fileData;
             List<byte> databin = new List<byte>();
 
             // Reads byte by byte until the end of the stream; the EndOfStreamException marks
@@ -539,10 +539,10 @@ namespace WindowsMicAudio
                 }
                 catch (EndOfStreamException)
                 {
-                    numArray = databin.ToArray();                    
+                    fileData = databin.ToArray();                    
                 }
             }
-            return numArray;
+            return fileData;
         }        
         private float[] ConvertData(byte[] readData)
         {
@@ -562,10 +562,10 @@ namespace WindowsMicAudio
                 byte[] data = new byte[bytesForSampleFrame];
                 Buffer.BlockCopy(readData, pos, data, 0, bytesForSampleFrame);
                 // 50 is non-zero, so samples keep unity gain.
-                float[] bee = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)50);
-                if (bee != null && bee.Length > 0)
+                float[] floatData = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, 50);
+                if (floatData != null && floatData.Length > 0)
                 {
-                    floatDataCollection.AddRange(bee.ToList());
+                    floatDataCollection.AddRange(floatData.ToList());
                 }                
                 pos += bytesForSampleFrame;
             }

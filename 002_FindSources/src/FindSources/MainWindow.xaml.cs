@@ -300,17 +300,17 @@ namespace FindSources
         {
             if (bd_Comms.Count != 0)
             {
-                foreach (ReceiveView person in bd_Comms)
+                foreach (ReceiveView view in bd_Comms)
                 {
-                    person.Dispose();
+                    view.Dispose();
                 }
             }
 
             if (bd_Studio.Count != 0)
             {
-                foreach (ReceiveView person in bd_Studio)
+                foreach (ReceiveView view in bd_Studio)
                 {
-                    person.Dispose();
+                    view.Dispose();
                 }
             }
         }
@@ -323,17 +323,17 @@ namespace FindSources
         {
             if (bd_Comms_two.Count != 0)
             {
-                foreach (ReceiveView person in bd_Comms_two)
+                foreach (ReceiveView view in bd_Comms_two)
                 {
-                    person.Dispose();
+                    view.Dispose();
                 }
             }
 
             if (bd_Studio_two.Count != 0)
             {
-                foreach (ReceiveView person in bd_Studio_two)
+                foreach (ReceiveView view in bd_Studio_two)
                 {
-                    person.Dispose();
+                    view.Dispose();
                 }
             }
         }

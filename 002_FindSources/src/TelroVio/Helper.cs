@@ -76,12 +76,12 @@ namespace TelroVio
         /// </summary>
         public static bool convertFromBooleanString(string booleanString)
         {
-            bool macguffin = false;
+            bool result = false;
             if (booleanString == "true")
             {
-                macguffin = true;
+                result = true;
             }
-            return macguffin;
+            return result;
         }
         public static bool IsMyMic(string ndiSourceName)
         {
