@@ -394,8 +394,8 @@ namespace WindowsMicAudio
                         bwp.Read(micbuffer, 0, e.BytesRecorded);
                         // One float per 3 recorded bytes, matching the count of 24-bit mic
                         // samples, so the mix covers the same number of samples as the mic chunk.
-                        float[] readBuffer = new float[e.BytesRecorded/3];
-                        mixerTemp.Read(readBuffer, 0, e.BytesRecorded/3);  
+                        float[] readBuffer = new float[e.BytesRecorded/bytesPerChannel];
+                        mixerTemp.Read(readBuffer, 0, e.BytesRecorded/bytesPerChannel);  
 
                         int totalLen = e.BytesRecorded; // length of chunk to convert => data block size
                         int channels = 2; // stereo
@@ -421,7 +421,7 @@ namespace WindowsMicAudio
                                 float[] floatData = AudioSupport.convertAudioToInterleavedFloatData(framesForSample, PCM24BitStride, data, channels, (ushort)volume);
 
 
-                                using (AudioFrameInterLeave32 frame = new AudioFrameInterLeave32(_numOfFramesPerSample, 48000, 2))
+                                using (AudioFrameInterLeave32 frame = new AudioFrameInterLeave32(_numOfFramesPerSample, 48000, channels))
                                 {
                                     int bytesPerSample = frame.NumSamples * 4;
                                     int offsetbyChann = 0;
