@@ -11,11 +11,11 @@ namespace IxreTix
         /// does not move the log files.
         /// </summary>
         public static readonly string CurrentPath = Directory.GetCurrentDirectory();
-        public static readonly string logDirectory = $"{CurrentPath}\\{"Log"}";
-        public static readonly string MeldeFenErrorLogFile = $"{logDirectory}\\{"MeldeFenErrors.log"}";
-        public static readonly string MeldeFenIsDeviceLogFile = $"{logDirectory}\\{"MeldeFenIsDevice.log"}";
-        public static readonly string MeldeFenExceptionLogFile = $"{logDirectory}\\{"MeldeFenExceptions.log"}";
-        public static readonly string MeldeFenProcessLogFile = $"{logDirectory}\\{"MeldeFenProcess.log"}";
+        public static readonly string logDirectory = $"{CurrentPath}\\Log";
+        public static readonly string MeldeFenErrorLogFile = $"{logDirectory}\\MeldeFenErrors.log";
+        public static readonly string MeldeFenIsDeviceLogFile = $"{logDirectory}\\MeldeFenIsDevice.log";
+        public static readonly string MeldeFenExceptionLogFile = $"{logDirectory}\\MeldeFenExceptions.log";
+        public static readonly string MeldeFenProcessLogFile = $"{logDirectory}\\MeldeFenProcess.log";
 
         /// <summary>
         /// A format string: {0} is the device host and {1} its port.
