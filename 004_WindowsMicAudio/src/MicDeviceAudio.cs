@@ -20,7 +20,7 @@ namespace WindowsMicAudio
         private static string senderBin = "AudioSenderBin.bin";
         private static string senderFloat = "AudioSenderFloat.bin";
         private static string senderFloat2 = "AudioSenderFloat2.bin";
-        private static string[] str = new string[] { "MeldeFen-Comms,Public" };
+        private static string[] groups = new string[] { "MeldeFen-Comms,Public" };
         private bool _mute = true;
         public bool IsMute => Mute;
         public bool IsStop => _stop;
@@ -120,7 +120,7 @@ namespace WindowsMicAudio
         private void InitSenderAndFrame()
         {
             _failoverName = string.Format("{0} (COMMS MAIN APP)", Dns.GetHostName());
-            _sendInstance = new NewTek.NDI.Sender("comms_return", true, true, str, null);
+            _sendInstance = new NewTek.NDI.Sender("comms_return", true, true, groups, null);
         }
         private void MicDeviceAudioInit()
         {

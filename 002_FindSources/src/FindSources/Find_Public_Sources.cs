@@ -20,7 +20,7 @@ namespace FindSources
         {
             get { return _findInstance; }
         }
-        static string[] str = { "Public" };
+        static string[] groups = { "Public" };
         /// <summary>
         /// Prepares the database and tables before subscribing, because SourceChange queries
         /// PublicSources on its first event.
@@ -32,7 +32,7 @@ namespace FindSources
             db.createTables();
 
             // Searches only the "Public" group.
-            _findInstance = new Finder(true, str, null);
+            _findInstance = new Finder(true, groups, null);
 
             _findInstance.Sources.CollectionChanged += SourceChange;
 

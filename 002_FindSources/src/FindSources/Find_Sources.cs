@@ -44,10 +44,9 @@ namespace FindSources
             public NdiVideoSource meldeFenCommsSource;
         }
         /// <summary>
-        /// Passed to the Finder as excluded computer names, so sources from this computer are not
-        /// reported by discovery.
+        /// The NDI groups the Finder looks in: the group that the comms senders join.
         /// </summary>
-        private static string[] EXCLUDED_COMPUTERS = new string[]
+        private static string[] groups = new string[]
         {
             "MeldeFen-Comms"
         };
@@ -74,7 +73,7 @@ namespace FindSources
             _meldeFenCommPairs = new List<MeldeFenCommPair>();
             mainView_ndiVideoSources = new List<NdiVideoSource>();
 
-            _findInstance = new Finder(true, EXCLUDED_COMPUTERS, null);
+            _findInstance = new Finder(true, groups, null);
             // The handler runs on every change to the discovered list and walks the whole list
             // each time, so one source can be inserted more than once.
             _findInstance.Sources.CollectionChanged += SourceChange;
